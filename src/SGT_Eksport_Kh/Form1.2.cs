@@ -16,8 +16,6 @@ namespace SGT_Eksport_Kh
 {
     public partial class Form1 : Form
     {
-        private static ADODB.Connection subConn = new ADODB.Connection();
-
         /// <summary>
         /// Status text passed to the UI through a shared field rather than the progress event's
         /// UserState. ProgressChanged displays its latest value, not the value at the time of the
@@ -603,5 +601,16 @@ namespace SGT_Eksport_Kh
             this.ResumeLayout(false);
 
         }
+
+        private System.ComponentModel.IContainer components = null;
+        private System.Windows.Forms.Button buttonEksportuj;
+        private System.Windows.Forms.GroupBox groupBox2;
+        private System.Windows.Forms.Label statusLabel;
+        private System.Windows.Forms.ProgressBar progressBar1;
+        private System.Windows.Forms.Button buttonZatrzymaj;
+        private System.ComponentModel.BackgroundWorker backgroundWorker1;
+        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.ListBox listBox1;
+        private System.Windows.Forms.LinkLabel labelWersja;
     }
 }

@@ -1,4 +1,5 @@
 using ADODB;
+using ApiNexoDodatki;
 using InsERT;
 using OfficeOpenXml;
 using System;
