@@ -328,7 +328,7 @@ namespace SGT_Eksport_Kh
                     worksheet.Cells[wiersz, kolumna++].Value = kh.LiczbaPracownikow;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.GotowkaProcent;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.KartaPlatniczaProcent;
-                    worksheet.Cells[wiersz, kolumna++].Value = kh.KredytKupieckiProcent;
+                    worksheet.Cells[wiersz, kolumna++].Value = kh.KredytRatalnyProcent;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.PrzelewProcent;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.KredytKupiecki.ToString();
                     worksheet.Cells[wiersz, kolumna++].Value = kh.KredytKupieckiProcent;
