@@ -31,7 +31,7 @@ namespace SGT_Eksport_Kh.Tests
         public void Przygotuj()
         {
             Sql(File.ReadAllText(Path.Combine(TestContext.CurrentContext.TestDirectory, "baza.sql")).Replace("sgt_przyklad", "sgt_test"));
-            Properties.Settings.Default.db = "sgt_test";
+            Properties.Settings.Default["db"] = "sgt_test";
             zensatia.UstawieniaGlobalne.InfoOWersji = null;
         }
 
@@ -48,7 +48,7 @@ namespace SGT_Eksport_Kh.Tests
             var form = Utworz(true, "demo");
             Assert.AreEqual("Eksporter kontrahentów z Subiekta GT (Szef - Przykładowa Firma Sp. z o.o. [1.0 (zastępnik)])", form.Text);
 
-            Properties.Settings.Default.db = "sgt_brak";
+            Properties.Settings.Default["db"] = "sgt_brak";
             var ex = Assert.Throws<Exception>(() => new Form1(true, "demo"));
             StringAssert.StartsWith("Błąd uruchamiania Sfery Subiekta: ", ex.Message);
         }
