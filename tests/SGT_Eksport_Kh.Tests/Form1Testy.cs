@@ -188,9 +188,10 @@ namespace SGT_Eksport_Kh.Tests
                     var log = new StringWriter();
                     Console.SetOut(log);
                     var form = Utworz(true, przypadek[0]);
-                    ZamykajOkna(form, () => { }, t => log.ToString().Contains("WyslijLog"));
-                    StringAssert.Contains("symbol=expKH_GT; nip=" + przypadek[0] + "; wersja=1.1.2; ip=", log.ToString());
-                    StringAssert.Contains("; podmiot=Przykładowa Firma Sp. z o.o." + przypadek[1] + Environment.NewLine, log.ToString());
+                    string linia = null;
+                    ZamykajOkna(form, () => { }, t => (linia = log.ToString().Split('\n').FirstOrDefault(l => l.Contains("nip=" + przypadek[0] + ";"))) != null);
+                    StringAssert.StartsWith("WyslijLog: symbol=expKH_GT; nip=" + przypadek[0] + "; wersja=1.1.2; ip=", linia);
+                    StringAssert.EndsWith("; podmiot=Przykładowa Firma Sp. z o.o." + przypadek[1], linia.TrimEnd());
                 }
             }
             finally
