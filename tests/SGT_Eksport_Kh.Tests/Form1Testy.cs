@@ -4,6 +4,7 @@ using NUnit.Framework;
 using OfficeOpenXml;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -109,6 +110,11 @@ namespace SGT_Eksport_Kh.Tests
             Assert.AreEqual(-1, Wywolaj(form, "getIleMaxPracownikow"));
             Assert.AreEqual(-1, Wywolaj(form, "getIleMaxTelefonow"));
             Assert.AreEqual(-1, Wywolaj(form, "getIleMaxRachunkow"));
+
+            // With no contractor chosen nothing starts.
+            Sql("DELETE FROM sgt_test.kh__Kontrahent");
+            Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty);
+            Assert.IsFalse(Pole<BackgroundWorker>(form, "backgroundWorker1").IsBusy);
         }
 
         [Test]
@@ -122,6 +128,8 @@ namespace SGT_Eksport_Kh.Tests
                 new MySqlCommand("LOCK TABLES sl_Rabat WRITE", blokada).ExecuteNonQuery();
                 ZamykajOkna(form, () => Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty),
                     t => "Eksport: Hurtownia Alfa".Equals(typeof(Form1).GetField("opisPrac", Prywatne).GetValue(null)));
+                // A second click while the export runs only warns.
+                Assert.AreEqual(new[] { "" }, ZamykajOkna(form, () => Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty), t => t.Count > 0));
                 Wywolaj(form, "buttonZatrzymaj_Click", form, EventArgs.Empty);
                 new MySqlCommand("UNLOCK TABLES", blokada).ExecuteNonQuery();
             }
