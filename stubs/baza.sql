@@ -60,7 +60,7 @@ INSERT INTO sl_CrmBranza VALUES (1, 'Spożywcza'), (2, 'Budowlana');
 INSERT INTO sl_Wojewodztwo VALUES (7, 'mazowieckie'), (12, 'małopolskie');
 INSERT INTO sl_Panstwo VALUES (1, 'Polska'), (2, 'Niemcy');
 INSERT INTO tw_PoziomCen VALUES (1, 'Detaliczna'), (2, 'Hurtowa'), (3, 'Specjalna');
-INSERT INTO adr__Ewid VALUES (1, 8, 'Przykładowa Firma Sp. z o.o.', '111-222-33-44');
+INSERT INTO adr__Ewid VALUES (1, 8, 'Przykładowa Firma Handlowa', '111-222-33-44');
 
 INSERT INTO kh__Kontrahent (kh_Id, Symbol, Nazwa, NazwaPelna, RabatPrzySprzedazyId, Ulica, NrDomu, KodPocztowy,
   Miejscowosc, Wojewodztwo, Panstwo, NIP, REGON, Email, AdrDostPanstwo, AdrDostWojewodztwo, PoziomCenPrzySprzedazyId,

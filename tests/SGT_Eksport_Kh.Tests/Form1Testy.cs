@@ -47,7 +47,7 @@ namespace SGT_Eksport_Kh.Tests
         public void J1_Start_LaczySieZSubiektemIPokazujeTytul()
         {
             var form = Utworz(true, "demo");
-            Assert.AreEqual("Eksporter kontrahentów z Subiekta GT (Szef - Przykładowa Firma Sp. z o.o. [1.0 (zastępnik)])", form.Text);
+            Assert.AreEqual("Eksporter kontrahentów z Subiekta GT (Szef - Przykładowa Firma Handlowa [1.0 (zastępnik)])", form.Text);
 
             Properties.Settings.Default["db"] = "sgt_brak";
             var ex = Assert.Throws<Exception>(() => new Form1(true, "demo"));
@@ -199,7 +199,7 @@ namespace SGT_Eksport_Kh.Tests
                     string linia = null;
                     ZamykajOkna(form, () => { }, t => (linia = log.ToString().Split('\n').FirstOrDefault(l => l.Contains("nip=" + przypadek[0] + ";"))) != null);
                     StringAssert.StartsWith("WyslijLog: symbol=expKH_GT; nip=" + przypadek[0] + "; wersja=1.1.2; ip=", linia);
-                    StringAssert.EndsWith("; podmiot=Przykładowa Firma Sp. z o.o." + przypadek[1], linia.TrimEnd());
+                    StringAssert.EndsWith("; podmiot=Przykładowa Firma Handlowa" + przypadek[1], linia.TrimEnd());
                 }
             }
             finally
@@ -213,7 +213,7 @@ namespace SGT_Eksport_Kh.Tests
         {
             var form = Utworz(true, "demo");
             ZamykajOkna(form, form.Show, t => t.Contains("Wersja demo"));
-            Assert.AreEqual("Przykładowa Firma Sp. z o.o.", Wywolaj(form, "getNazwaPodmiotu"));
+            Assert.AreEqual("Przykładowa Firma Handlowa", Wywolaj(form, "getNazwaPodmiotu"));
 
             form.Close();
             Assert.Throws<InvalidOperationException>(() => Wywolaj(form, "getNazwaPodmiotu"));
