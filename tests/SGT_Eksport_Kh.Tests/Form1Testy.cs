@@ -24,6 +24,8 @@ namespace SGT_Eksport_Kh.Tests
     public class Form1Testy
     {
         private const string NipFirmy = "111-222-33-44";
+        /// <summary>The machine's root user, over MariaDB's local socket.</summary>
+        private const string Root = "Server=/run/mysqld/mysqld.sock;Protocol=Unix;User ID=root";
         private const BindingFlags Prywatne = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         private readonly List<Form1> formy = new List<Form1>();
@@ -122,10 +124,10 @@ namespace SGT_Eksport_Kh.Tests
         {
             var form = Utworz(true, "demo");
             // The lock holds the worker inside the first contractor's discount lookup.
-            using (var blokada = new MySqlConnection("Server=/run/mysqld/mysqld.sock;Protocol=Unix;User ID=root;Database=sgt_test"))
+            using (var blokada = new MySqlConnection(Root))
             {
                 blokada.Open();
-                new MySqlCommand("LOCK TABLES sl_Rabat WRITE", blokada).ExecuteNonQuery();
+                new MySqlCommand("LOCK TABLES sgt_test.sl_Rabat WRITE", blokada).ExecuteNonQuery();
                 ZamykajOkna(form, () => Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty),
                     t => "Eksport: Hurtownia Alfa".Equals(typeof(Form1).GetField("opisPrac", Prywatne).GetValue(null)));
                 // A second click while the export runs only warns.
@@ -219,10 +221,10 @@ namespace SGT_Eksport_Kh.Tests
             Assert.Throws<InvalidOperationException>(() => Wywolaj(form, "getNazwaPodmiotu"));
         }
 
-        /// <summary>Runs SQL as the machine's root user, over MariaDB's local socket.</summary>
+        /// <summary>Runs SQL as the machine's root user.</summary>
         private static void Sql(string sql)
         {
-            using (var polaczenie = new MySqlConnection("Server=/run/mysqld/mysqld.sock;Protocol=Unix;User ID=root;Database=mysql"))
+            using (var polaczenie = new MySqlConnection(Root))
             using (var polecenie = new MySqlCommand(sql, polaczenie))
             {
                 polaczenie.Open();
