@@ -59,8 +59,6 @@ namespace SGT_Eksport_Kh
                     statusLabel.Text = "Zapisano plik";
 
                     MessageBox.Show("Utworzono pomyślnie", "Utworzono", MessageBoxButtons.OK, MessageBoxIcon.Information);
-
-                    excel.Dispose();
                 }
             }
             catch (Exception ex)
@@ -68,6 +66,11 @@ namespace SGT_Eksport_Kh
                 // Catches failures from the dialog and from SaveAs. The form stays open and the
                 // export button is already enabled again.
                 MessageBox.Show("Błąd podczas próby zapisu:\n\n" + ex.Message, "Błąd zapisu", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                // Saved or not, the workbook is released; the next export makes a new one.
+                excel.Dispose();
             }
 
         }

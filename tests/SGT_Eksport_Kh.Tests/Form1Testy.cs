@@ -18,7 +18,7 @@ namespace SGT_Eksport_Kh.Tests
     /// <summary>
     /// The jobs of Form1, on the database of stubs/baza.sql loaded anew as sgt_test before each test.
     /// Form1's private handlers and fields are reached by reflection; the dialogs the jobs open are
-    /// closed from a WinForms timer and their titles kept.
+    /// closed from a WinForms timer and their titles kept, the save dialog by saving into Katalog.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA), NonParallelizable]
     public class Form1Testy
@@ -27,6 +27,7 @@ namespace SGT_Eksport_Kh.Tests
         /// <summary>The machine's root user, over MariaDB's local socket.</summary>
         private const string Root = "Server=/run/mysqld/mysqld.sock;Protocol=Unix;User ID=root";
         private const BindingFlags Prywatne = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        private static readonly string Katalog = Path.Combine(Path.GetTempPath(), "SGT_Eksport_Kh.Tests");
 
         private readonly List<Form1> formy = new List<Form1>();
 
@@ -36,6 +37,11 @@ namespace SGT_Eksport_Kh.Tests
             Sql(File.ReadAllText(Path.Combine(TestContext.CurrentContext.TestDirectory, "baza.sql")).Replace("sgt_przyklad", "sgt_test"));
             Properties.Settings.Default["db"] = "sgt_test";
             zensatia.UstawieniaGlobalne.InfoOWersji = null;
+            if (Directory.Exists(Katalog))
+            {
+                Directory.Delete(Katalog, true);
+            }
+            Directory.CreateDirectory(Katalog);
         }
 
         [TearDown]
@@ -78,8 +84,9 @@ namespace SGT_Eksport_Kh.Tests
             var form = Utworz(true, "demo");
             List<string> okna = Eksportuj(form);
 
-            Assert.AreEqual(new[] { "Wersja demo", "Zapisz plik" }, okna);
-            var arkusz = Arkusz(form);
+            Assert.AreEqual(new[] { "Wersja demo", "Zapisz plik", "Utworzono" }, okna);
+            Assert.AreEqual("Zapisano plik", Pole<Label>(form, "statusLabel").Text);
+            var arkusz = Arkusz();
             Assert.AreEqual("Pole8", arkusz.Cells[1, 86].Value);
             Assert.AreEqual(new object[] { "Pracownik 1", "Pracownik 2", "Pracownik 3", "Telefon 1", "Telefon 2", "Cecha 1", "Cecha 2" },
                 Enumerable.Range(87, 7).Select(k => arkusz.Cells[1, k].Value).ToArray());
@@ -135,11 +142,11 @@ namespace SGT_Eksport_Kh.Tests
                 Wywolaj(form, "buttonZatrzymaj_Click", form, EventArgs.Empty);
                 new MySqlCommand("UNLOCK TABLES", blokada).ExecuteNonQuery();
             }
-            List<string> okna = ZamykajOkna(form, () => { }, t => t.Contains("Zapisz plik"));
+            List<string> okna = ZamykajOkna(form, () => { }, t => t.Contains("Utworzono"));
 
-            Assert.AreEqual(new[] { "Zapisz plik" }, okna);
-            Assert.AreEqual("ALFA", Arkusz(form).Cells[2, 1].Value);
-            Assert.IsNull(Arkusz(form).Cells[3, 1].Value);
+            Assert.AreEqual(new[] { "Zapisz plik", "Utworzono" }, okna);
+            Assert.AreEqual("ALFA", Arkusz().Cells[2, 1].Value);
+            Assert.IsNull(Arkusz().Cells[3, 1].Value);
         }
 
         [Test]
@@ -152,7 +159,7 @@ namespace SGT_Eksport_Kh.Tests
             var bledy = Pole<ListBox>(form, "listBox1").Items.Cast<string>().ToList();
             Assert.AreEqual(1, bledy.Count(b => b.StartsWith("Błąd przy pobieraniu Wartości Rabatu: ")));
             Assert.AreEqual(4, bledy.Count(b => b.StartsWith("Błąd przy pobieraniu branży: ")));
-            var arkusz = Arkusz(form);
+            var arkusz = Arkusz();
             Assert.IsNull(Komorka(arkusz, 2, "RabatProcent"));
             Assert.AreEqual("Hurtowy", Komorka(arkusz, 2, "RabatNazwa"));
             Assert.AreEqual("Dostawca", Komorka(arkusz, 2, "Cecha 2"));
@@ -166,11 +173,11 @@ namespace SGT_Eksport_Kh.Tests
             var form = Utworz(false, NipFirmy);
             List<string> okna = Eksportuj(form);
 
-            Assert.AreEqual(new[] { "Błąd licencji", "Zapisz plik" }, okna);
+            Assert.AreEqual(new[] { "Błąd licencji", "Zapisz plik", "Utworzono" }, okna);
             Assert.IsTrue(Pole<bool>(form, "demo"));
             // Demo mode writes 5 contractors of the 7.
-            Assert.AreEqual("X5", Arkusz(form).Cells[6, 1].Value);
-            Assert.IsNull(Arkusz(form).Cells[7, 1].Value);
+            Assert.AreEqual("X5", Arkusz().Cells[6, 1].Value);
+            Assert.IsNull(Arkusz().Cells[7, 1].Value);
         }
 
         [Test]
@@ -258,7 +265,8 @@ namespace SGT_Eksport_Kh.Tests
 
         /// <summary>
         /// Does the action, then pumps messages until koniec holds; every other window that opens
-        /// meanwhile (message boxes, the save dialog) is closed. Gives the titles of those windows.
+        /// meanwhile is closed, but the save dialog saves its offered name into Katalog once. Gives the
+        /// titles of those windows.
         /// </summary>
         private static List<string> ZamykajOkna(Form1 form, Action akcja, Func<List<string>, bool> koniec)
         {
@@ -270,7 +278,16 @@ namespace SGT_Eksport_Kh.Tests
                     foreach (Form okno in Application.OpenForms.Cast<Form>().Where(o => o != form && o.Visible).ToList())
                     {
                         tytuly.Add(okno.Text);
-                        okno.Close();
+                        var nazwa = Kontrolki(okno).OfType<ComboBox>().FirstOrDefault(k => k.Text.EndsWith(" - baza kontrahentów"));
+                        if (okno.Text == "Zapisz plik" && nazwa != null && !File.Exists(Path.Combine(Katalog, nazwa.Text + ".xlsx")))
+                        {
+                            nazwa.Text = Path.Combine(Katalog, nazwa.Text);
+                            okno.AcceptButton.PerformClick();
+                        }
+                        else
+                        {
+                            okno.Close();
+                        }
                     }
                 };
                 zegar.Start();
@@ -286,15 +303,21 @@ namespace SGT_Eksport_Kh.Tests
             return tytuly;
         }
 
-        /// <summary>Clicks EKSPORTUJ and waits until the save dialog has been offered and closed.</summary>
-        private static List<string> Eksportuj(Form1 form)
+        private static IEnumerable<Control> Kontrolki(Control rodzic)
         {
-            return ZamykajOkna(form, () => Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty), t => t.Contains("Zapisz plik"));
+            return rodzic.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(Kontrolki(k)));
         }
 
-        private static ExcelWorksheet Arkusz(Form1 form)
+        /// <summary>Clicks EKSPORTUJ and waits until the file has been saved.</summary>
+        private static List<string> Eksportuj(Form1 form)
         {
-            return Pole<ExcelPackage>(form, "excel").Workbook.Worksheets["Arkusz 1"];
+            return ZamykajOkna(form, () => Wywolaj(form, "buttonEksportuj_Click", form, EventArgs.Empty), t => t.Contains("Utworzono"));
+        }
+
+        /// <summary>The sheet of the saved file.</summary>
+        private static ExcelWorksheet Arkusz()
+        {
+            return new ExcelPackage(new FileInfo(Path.Combine(Katalog, "Przykładowa Firma Handlowa - baza kontrahentów.xlsx"))).Workbook.Worksheets["Arkusz 1"];
         }
 
         /// <summary>The value in the row under the column with this header.</summary>
