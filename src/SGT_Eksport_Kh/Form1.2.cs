@@ -46,6 +46,13 @@ namespace SGT_Eksport_Kh
 
             try
             {
+                // A worker that failed leaves no workbook to offer: its error is shown instead.
+                if (e.Error != null)
+                {
+                    MessageBox.Show("Błąd podczas eksportu:\n\n" + e.Error.Message, "Błąd eksportu", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+
                 var saveFileDialog1 = new SaveFileDialog();
                 saveFileDialog1.Filter = "Excel|*.xlsx";
                 saveFileDialog1.Title = "Zapisz plik";

@@ -114,6 +114,10 @@ namespace SGT_Eksport_Kh.Tests
             Assert.IsEmpty(Pole<ListBox>(form, "listBox1").Items);
             Assert.IsTrue(Pole<Button>(form, "buttonEksportuj").Enabled);
 
+            // A worker that failed offers nothing to save, only its error.
+            Assert.AreEqual(new[] { "Błąd eksportu" }, ZamykajOkna(form, () => Wywolaj(form, "backgroundWorker1_RunWorkerCompleted",
+                form, new RunWorkerCompletedEventArgs(null, new Exception("awaria"), false)), t => t.Count > 0));
+
             // With no employees, phones or accounts at all, the largest counts are -1.
             Sql("DELETE FROM sgt_test.kh_Pracownik; DELETE FROM sgt_test.tel__Ewid; DELETE FROM sgt_test.rb__RachBankowy");
             Assert.AreEqual(-1, Wywolaj(form, "getIleMaxPracownikow"));
