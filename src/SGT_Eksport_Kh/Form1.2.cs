@@ -57,7 +57,7 @@ namespace SGT_Eksport_Kh
                 saveFileDialog1.Filter = "Excel|*.xlsx";
                 saveFileDialog1.Title = "Zapisz plik";
 
-                saveFileDialog1.FileName = sub.PodmiotNazwa + " - baza kontrahentów";
+                saveFileDialog1.FileName = usunSpecjalne(sub.PodmiotNazwa + " - baza kontrahentów");
 
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
