@@ -219,11 +219,15 @@ namespace SGT_Eksport_Kh
             }
             catch
             {
-                IPAddress ip3 = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork).FirstOrDefault();
-                if (ip3 != null)
+                try
                 {
-                    ip = ip3.ToString();
+                    IPAddress ip3 = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork).FirstOrDefault();
+                    if (ip3 != null)
+                    {
+                        ip = ip3.ToString();
+                    }
                 }
+                catch { }
             }
 
             try
