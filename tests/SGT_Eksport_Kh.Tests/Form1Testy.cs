@@ -149,8 +149,9 @@ namespace SGT_Eksport_Kh.Tests
             List<string> okna = ZamykajOkna(form, () => { }, t => t.Contains("Utworzono"));
 
             Assert.AreEqual(new[] { "Zapisz plik", "Utworzono" }, okna);
-            Assert.AreEqual("ALFA", Arkusz().Cells[2, 1].Value);
-            Assert.IsNull(Arkusz().Cells[3, 1].Value);
+            var arkusz = Arkusz();
+            Assert.AreEqual("ALFA", arkusz.Cells[2, 1].Value);
+            Assert.IsNull(arkusz.Cells[3, 1].Value);
         }
 
         [Test]
@@ -180,8 +181,9 @@ namespace SGT_Eksport_Kh.Tests
             Assert.AreEqual(new[] { "Błąd licencji", "Zapisz plik", "Utworzono" }, okna);
             Assert.IsTrue(Pole<bool>(form, "demo"));
             // Demo mode writes 5 contractors of the 7.
-            Assert.AreEqual("X5", Arkusz().Cells[6, 1].Value);
-            Assert.IsNull(Arkusz().Cells[7, 1].Value);
+            var arkusz = Arkusz();
+            Assert.AreEqual("X5", arkusz.Cells[6, 1].Value);
+            Assert.IsNull(arkusz.Cells[7, 1].Value);
         }
 
         [Test]
