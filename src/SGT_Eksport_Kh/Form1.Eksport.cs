@@ -141,18 +141,18 @@ namespace SGT_Eksport_Kh
                     {
                         if (!DBNull.Value.Equals(kh.RabatPrzySprzedazyId)) { worksheet.Cells[wiersz, kolumna].Value = getRabatNazwa(kh.RabatPrzySprzedazyId); }
                     }
-                    catch (Exception ex_RabatProcent)
+                    catch (Exception ex_RabatNazwa)
                     {
-                        ListBoxSendError(kh.Symbol, "Błąd przy pobieraniu Nazwy Rabatu: " + ex_RabatProcent.Message);
+                        ListBoxSendError(kh.Symbol, "Błąd przy pobieraniu Nazwy Rabatu: " + ex_RabatNazwa.Message);
                     }
                     kolumna++;
                     try
                     {
                         if (!DBNull.Value.Equals(kh.RabatPrzySprzedazyId)) worksheet.Cells[wiersz, kolumna].Value = getRabatWartosc(kh.RabatPrzySprzedazyId);
                     }
-                    catch (Exception ex_RabatNazwa)
+                    catch (Exception ex_RabatProcent)
                     {
-                        ListBoxSendError(kh.Symbol, "Błąd przy pobieraniu Wartości Rabatu: " + ex_RabatNazwa.Message);
+                        ListBoxSendError(kh.Symbol, "Błąd przy pobieraniu Wartości Rabatu: " + ex_RabatProcent.Message);
                     }
                     kolumna++;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.Osoba.ToString(); //Osoba

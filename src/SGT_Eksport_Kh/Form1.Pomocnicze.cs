@@ -88,7 +88,7 @@ namespace SGT_Eksport_Kh
         /// Callable from the worker thread. BeginInvoke queues the add without waiting for the UI
         /// thread. Any exception is swallowed so an error report can never stop the export.
         /// </summary>
-        private void ListBoxSendError(string towar, string blad)
+        private void ListBoxSendError(string symbol, string blad)
         {
             try
             {

@@ -62,7 +62,7 @@ namespace SGT_Eksport_Kh
             this.demo = demo;
             this.nip = nip;
 
-            PobierzInfoWersj();
+            PobierzInfoWersji();
 
 
             try 
@@ -166,7 +166,7 @@ namespace SGT_Eksport_Kh
             }
         }
 
-        private void PobierzInfoWersj()
+        private void PobierzInfoWersji()
         {
             try
             {
@@ -221,10 +221,10 @@ namespace SGT_Eksport_Kh
             {
                 try
                 {
-                    IPAddress ip3 = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork).FirstOrDefault();
-                    if (ip3 != null)
+                    IPAddress adresLokalny = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Where(a => a.AddressFamily == AddressFamily.InterNetwork).FirstOrDefault();
+                    if (adresLokalny != null)
                     {
-                        ip = ip3.ToString();
+                        ip = adresLokalny.ToString();
                     }
                 }
                 catch { }
@@ -245,12 +245,12 @@ namespace SGT_Eksport_Kh
                 }
                 try
                 {
-                    string nipenov = sub.DanePodmiotu.NIP;
+                    string nipPodmiotu = sub.DanePodmiotu.NIP;
                     // Both numbers are formatted the same way before comparing. The open company's
                     // NIP is appended to the name only when it differs from the licence NIP.
-                    if (ApiZenrilor.FormatujNip(nipenov) != ApiZenrilor.FormatujNip(nip))
+                    if (ApiZenrilor.FormatujNip(nipPodmiotu) != ApiZenrilor.FormatujNip(nip))
                     {
-                        podmiot = podmiot + "(" + nipenov + ")";
+                        podmiot = podmiot + "(" + nipPodmiotu + ")";
                     }
                 }
                 catch { }

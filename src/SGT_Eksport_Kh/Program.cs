@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace SGT_Eksport_Kh
 {
-    public delegate void ListBoxUpdate(string towar, string blad);
+    public delegate void ListBoxUpdate(string symbol, string blad);
 
     static class Program
     {
