@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Collections.Concurrent;
 using InsERT;
 using OfficeOpenXml;
 using System.ComponentModel;
@@ -279,7 +278,7 @@ namespace SGT_Eksport_Kh
                     }
                     else
                     {
-                        kolumna += 1; kolumna += 1; kolumna += 1;
+                        kolumna += 3;
                     }
                     worksheet.Cells[wiersz, kolumna++].Value = kh.StatusAkcyzowy;
                     worksheet.Cells[wiersz, kolumna++].Value = kh.PodatekAkcyzowy;
@@ -403,7 +402,7 @@ namespace SGT_Eksport_Kh
 
                 wiersz++;
 
-                procent = (decimal)(wiersz - 2) / (decimal)zaznaczoneCount;
+                procent = (decimal)(wiersz - 2) / zaznaczoneCount;
                 backgroundWorker1.ReportProgress(decimal.ToInt32(procent * 100));
             }
         }

@@ -6,10 +6,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using zensatia;
-using System.Runtime.CompilerServices;
 using System.Diagnostics;
 
 namespace SGT_Eksport_Kh

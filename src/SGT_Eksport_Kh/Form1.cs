@@ -71,13 +71,10 @@ namespace SGT_Eksport_Kh
                 int parametry = 2;
                 if (Properties.Settings.Default.autoUruchom)
                 {
-                    
-                    parametry = 2;
                     this.sub = (InsERT.Subiekt)this.gt.Uruchom(0, parametry);
                 }
                 else
                 {
-                    parametry = 2;
                     this.gt.Baza = Properties.Settings.Default.db;
                     this.gt.Serwer = Properties.Settings.Default.server;
                     // Windows authentication uses the current account. Mixed mode takes the SQL
@@ -211,11 +208,10 @@ namespace SGT_Eksport_Kh
             string ip = "nie pobrano";
             try
             {
-                string ip2 = await Task.Run(() =>
+                ip = await Task.Run(() =>
                 {
                     return ApiZenrilor.GetPublicIP();
                 });
-                ip = ip2;
             }
             catch
             {
