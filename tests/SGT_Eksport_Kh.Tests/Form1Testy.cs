@@ -52,7 +52,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J1_Start_LaczySieZSubiektemIPokazujeTytul()
+        public void Start_LaczySieZSubiektemIPokazujeTytul()
         {
             var form = Utworz(true, "demo");
             Assert.AreEqual("Eksporter kontrahentów z Subiekta GT (Szef - Przykładowa Firma Handlowa [1.0 (zastępnik)])", form.Text);
@@ -63,7 +63,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J2_CzyPoprawnyNIP_PorownujeZNipemFirmy()
+        public void CzyPoprawnyNIP_PorownujeZNipemFirmy()
         {
             var form = Utworz(false, NipFirmy);
             Assert.IsTrue(form.CzyPoprawnyNIP(NipFirmy));
@@ -79,7 +79,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J3_Eksport_ZapisujeKontrahentowZNazwamiZeSlownikow()
+        public void Eksport_ZapisujeKontrahentowZNazwamiZeSlownikow()
         {
             var form = Utworz(true, "demo");
             List<string> okna = Eksportuj(form);
@@ -131,7 +131,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J4_Zatrzymaj_KonczyEksportPrzedKolejnymKontrahentem()
+        public void Zatrzymaj_KonczyEksportPrzedKolejnymKontrahentem()
         {
             var form = Utworz(true, "demo");
             // The lock holds the worker inside the first contractor's discount lookup.
@@ -155,7 +155,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J5_RaportBledow_BlednePoleNieZatrzymujeEksportu()
+        public void RaportBledow_BlednePoleNieZatrzymujeEksportu()
         {
             Sql("UPDATE sgt_test.sl_Rabat SET rt_Procent = NULL WHERE rt_Id = 2; DROP TABLE sgt_test.sl_CrmBranza");
             var form = Utworz(true, "demo");
@@ -172,7 +172,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J6_LicencjaSprawdzanaPrzyEksporcie_OdmowaWlaczaDemo()
+        public void LicencjaSprawdzanaPrzyEksporcie_OdmowaWlaczaDemo()
         {
             Sql("INSERT INTO sgt_test.kh__Kontrahent (kh_Id, Symbol, Nazwa) VALUES (5, 'X5', 'X5'), (6, 'X6', 'X6'), (7, 'X7', 'X7')");
             var form = Utworz(false, NipFirmy);
@@ -187,7 +187,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J7_EtykietaWersji_PokazujeNowszaWersje()
+        public void EtykietaWersji_PokazujeNowszaWersje()
         {
             zensatia.UstawieniaGlobalne.InfoOWersji = new[] { "1.2.0" };
             var etykieta = Pole<LinkLabel>(Utworz(true, "demo"), "labelWersja");
@@ -201,7 +201,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J8_LogUzycia_DopisujeNipFirmyGdyInny()
+        public void LogUzycia_DopisujeNipFirmyGdyInny()
         {
             TextWriter wyjscie = Console.Out;
             try
@@ -224,7 +224,7 @@ namespace SGT_Eksport_Kh.Tests
         }
 
         [Test]
-        public void J9_Zamkniecie_KonczySesjeSubiekta()
+        public void Zamkniecie_KonczySesjeSubiekta()
         {
             var form = Utworz(true, "demo");
             ZamykajOkna(form, form.Show, t => t.Contains("Wersja demo"));
